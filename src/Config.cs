@@ -80,8 +80,8 @@ public class Config
 	{
 	get
 	{
-		// The path ends in a backslash, so a file name can be appended directly.
-		return Utility.GetAppPath()+"\\"+SkinPath+"\\";
+		// The path ends in the directory separator, so a file name can be appended directly.
+		return Utility.GetAppPath()+System.IO.Path.DirectorySeparatorChar+SkinPath+System.IO.Path.DirectorySeparatorChar;
 	}
 	}
 }

@@ -45,7 +45,7 @@ namespace MI
 		{
 			IsEmpty = true;
 			
-			ImgPath = Utility.GetAppPath() + "\\News\\";
+			ImgPath = Utility.GetAppPath() + Path.DirectorySeparatorChar + "News" + Path.DirectorySeparatorChar;
 
 			string IdxFile = ImgPath + "\\News.idx";
 			string DatFile = ImgPath + "\\News.dat";

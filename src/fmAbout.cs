@@ -78,6 +78,7 @@ public class fmAbout : System.Windows.Forms.Form
 		// fmAbout
 		// 
 		this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.None;
+		this.StartPosition = System.Windows.Forms.FormStartPosition.Manual;
 		this.ClientSize = new System.Drawing.Size(234, 320);
 		this.Controls.Add(this.pictureBox1);
 		this.Controls.Add(this.textBox1);

@@ -131,6 +131,7 @@ namespace MI
 			// fmArticle
 			// 
 			this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.None;
+			this.StartPosition = System.Windows.Forms.FormStartPosition.Manual;
 			this.ClientSize = new System.Drawing.Size(234, 288);
 			this.Controls.Add(this.pbClose);
 			this.Controls.Add(this.pnMain);

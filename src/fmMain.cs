@@ -76,6 +76,11 @@ namespace MI
 			this.pbIE.Click += new EventHandler(pbIE_Click);
 			this.sbBody.ValueChanged += new EventHandler(sbBody_ValueChanged);
 			this.pnBody.MouseDown += new MouseEventHandler(pnBody_MouseDown);
+			// A title label takes a tap itself, so it hands the tap on to the body as well.
+			for(int i=0; i<LabelCount(); i++) 
+			{
+				LabelIndex(i).MouseDown += new MouseEventHandler(pnBody_MouseDown);
+			}
 
 			this.MaximizeBox = false;
 			this.MinimizeBox = false;
@@ -95,7 +100,7 @@ namespace MI
 			// The saved file holds "NavIndex;page;" as written by pbExit_Click; the page is
 			// restored first because setting sbBody.Value rebuilds the page and re-runs InitNav,
 			// which would otherwise overwrite the restored highlight.
-			if( File.Exists(Utility.GetAppPath() + "\\News\\Index.ini") )
+			if( Doc != null && File.Exists(Utility.GetAppPath() + "\\News\\Index.ini") )
 			{
 				string context = Utility.GetText(Utility.GetAppPath() + "\\News\\index.ini");
 				string[] values = context.Split(';');
@@ -440,6 +445,7 @@ namespace MI
 			// fmMain
 			// 
 			this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.None;
+			this.StartPosition = System.Windows.Forms.FormStartPosition.Manual;
 			this.ClientSize = new System.Drawing.Size(240, 384);
 			this.Controls.Add(this.pnTitle);
 			this.Controls.Add(this.pnBody);
@@ -848,7 +854,7 @@ namespace MI
 				this.sbBody.Enabled = false;
 				this.sbBody.Minimum = 0;
 				this.sbBody.Maximum = View.Pages.Count - 1;
-				this.sbBody.Value = v;
+				this.sbBody.Value = Math.Min(v, this.sbBody.Maximum);
 				this.sbBody.Enabled = true;
 				BuildView();
 				InitNav();
@@ -1121,7 +1127,8 @@ namespace MI
 
 		private void pnBody_MouseDown(object sender, System.Windows.Forms.MouseEventArgs e)
 		{
-			LabelClick(e.X,e.Y);
+			Point p = pnBody.PointToClient(((Control) sender).PointToScreen(new Point(e.X,e.Y)));
+			LabelClick(p.X,p.Y);
 		}
 
 		/// <summary>
