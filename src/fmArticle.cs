@@ -26,8 +26,7 @@ namespace MI
 		{
 			InitializeComponent();
 			pbClose.Click += new EventHandler( this.pbClose_Click );
-			// One Graphics object is kept for all ResizeLabel measuring. The finalizer releases
-			// it.
+			// One Graphics object is kept for all ResizeLabel measuring. Dispose releases it.
 			g = this.CreateGraphics();
 		}
 	
@@ -75,7 +74,18 @@ namespace MI
 
 		protected override void Dispose( bool disposing )
 		{
+			if( disposing ) g.Dispose();
 			base.Dispose( disposing );
+		}
+
+		/// <summary>
+		/// Every key goes to KeyDown, even while the scroll bar has the focus, so that the arrow
+		/// keys never move the focus instead.
+		/// </summary>
+		protected override bool ProcessCmdKey( ref Message msg, Keys keyData )
+		{
+			OnKeyDown( new KeyEventArgs( keyData ) );
+			return true;
 		}
 
 
@@ -147,6 +157,7 @@ namespace MI
 
 			// 處理圖片
 			pbImage.Visible = false;
+			if (pbImage.Image != null) pbImage.Image.Dispose();
 			pbImage.Image = null;	
 			// Throws ArgumentOutOfRangeException for an index outside 0 to Count-1.
 			Doc.Load( ArticleIndex );
@@ -169,7 +180,7 @@ namespace MI
 			pbImage.Height = pbImage.Image.Height;
 			
 			// 自動圖片縮放
-			float scale = (float) Width / (float) pbImage.Width;
+			float scale = (float) (Width - sbBody.Width) / (float) pbImage.Width;
 			if (scale < 1)
 			{
 				pbImage.Width = (int) (pbImage.Width * scale);
@@ -183,6 +194,7 @@ namespace MI
 			}
 			catch (Exception)
 			{
+			pbImage.Visible = false;
 			pbImage.Image = null;
 			lbText.Top = lbTitle.Bottom;
 			}
@@ -203,7 +215,7 @@ namespace MI
 			sbBody.Visible = false;
 			pnMain.Width = Width;
 			lbText.Width = Width;
-			pbImage.Width = Width;
+			pbImage.Width = Math.Min( pbImage.Width, Width );
 			lbTitle.Width = Width;
 			}
 			else
@@ -211,7 +223,7 @@ namespace MI
 			sbBody.Visible = true;
 			pnMain.Width = Width - sbBody.Width;
 			lbText.Width = Width - sbBody.Width;
-			pbImage.Width = Width - sbBody.Width;
+			pbImage.Width = Math.Min( pbImage.Width, Width - sbBody.Width );
 			lbTitle.Width = Width - sbBody.Width;
 			}
 
@@ -231,16 +243,17 @@ namespace MI
 		}
 
 		/// <summary>
-		/// Width becomes the one-line text width. With 100 characters measuring 600 px, PixPerByte
-		/// is 6, LinePerByte is 100, count is 2, and the height is two line heights.
+		/// Width becomes the width beside the scroll bar. With 100 characters measuring 600 px on
+		/// one line and a 224-pixel width, PixPerByte is 6, LinePerByte is about 37, count is about
+		/// 3.7, and the height is that many line heights.
 		/// </summary>
 		private void ResizeLabel(Label l)
 		{
 			SizeF s = g.MeasureString( l.Text, l.Font );
 
-			l.Width = (int) s.Width;
+			l.Width = Width - sbBody.Width;
 	
-			float PixPerByte = (float) s.Width / l.Text.Length;
+			float PixPerByte = (float) s.Width / Math.Max( l.Text.Length, 1 );
 
 			// 計算一行放幾個字
 			float LinePerByte = l.Width / PixPerByte;
@@ -261,7 +274,7 @@ namespace MI
 
 		private void sbBody_ValueChanged(object sender, System.EventArgs e)
 		{
-			if ( Doc.Image != "" )
+			if ( pbImage.Image != null )
 			{
 			// 隱藏圖片
 			if ( (-sbBody.Value + pbImage.Top + pbImage.Height) < 0 )
@@ -291,14 +304,15 @@ namespace MI
 			switch (e.KeyCode)
 			{
 			case Keys.Up:
-				// Up and Down page by LargeChange, clamped to Minimum and Maximum.
+				// Up and Down page by LargeChange, clamped to Minimum and to the last full page,
+				// Maximum - LargeChange + 1.
 				if ( sbBody.Value > 0 )
 				sbBody.Value = Math.Max( sbBody.Minimum, sbBody.Value - sbBody.LargeChange );
 			break;
 
 			case Keys.Down:
-				if ( sbBody.Value < sbBody.Maximum )
-				sbBody.Value = Math.Min( sbBody.Maximum, sbBody.Value + sbBody.LargeChange );
+				if ( sbBody.Value < sbBody.Maximum - sbBody.LargeChange + 1 )
+				sbBody.Value = Math.Min( sbBody.Maximum - sbBody.LargeChange + 1, sbBody.Value + sbBody.LargeChange );
 			break;
 
 			case Keys.Left:

@@ -104,13 +104,13 @@ namespace MI
 			{
 				string context = Utility.GetText(Utility.GetAppPath() + "\\News\\index.ini");
 				string[] values = context.Split(';');
-				sbBody.Value = Convert.ToInt32(values[1]);
+				sbBody.Value = Math.Min(Convert.ToInt32(values[1]), sbBody.Maximum);
 				// NavIndex is still whatever InitNav picked for the restored page, so that label
 				// is reset to the title colour before the saved index is highlighted; an index of
 				// -1 or above 19 maps to lprev.
 				Label lb = LabelIndex(NavIndex);
 				lb.ForeColor = ConfigMain.TitleColor;
-				NavIndex = Convert.ToInt32(values[0]);
+				NavIndex = Math.Min(Convert.ToInt32(values[0]), View.PageCount() - 1);
 				lb = LabelIndex(NavIndex);
 				lb.ForeColor = ConfigMain.HighlightColor;
 
@@ -996,7 +996,14 @@ namespace MI
 					{
 						PrevControl = pbImage3;
 						if (pbImage3.Image != null) pbImage3.Image.Dispose();
-						pbImage3.Image = new System.Drawing.Bitmap(Doc.Image);
+						try 
+						{
+							pbImage3.Image = new System.Drawing.Bitmap(Doc.Image);
+						}
+						catch(Exception) 
+						{
+							pbImage3.Image = null;
+						}
 					}
 					else 
 					{
@@ -1017,7 +1024,7 @@ namespace MI
 
 		/// <summary>
 		/// Each label is stacked under the previous label or picture. A failed image load leaves
-		/// the anchor unchanged, so the next label closes up the gap.
+		/// the label as the anchor, so the next label closes up the gap.
 		/// </summary>
 		private void BuildView() 
 		{
@@ -1033,6 +1040,7 @@ namespace MI
 				l.Text = Doc.Title;
 				l.Visible = true;
 				l.Top = PrevControl.Bottom;
+				PrevControl = l;
 				SetCategoryLabel(l,Doc.IsCategory);
 
 				if (Doc.Image != "") 
@@ -1132,14 +1140,15 @@ namespace MI
 		}
 
 		/// <summary>
-		/// Taps on category labels are ignored; only the first label containing the point counts.
+		/// Taps on category labels are ignored; only the first shown label containing the point
+		/// counts.
 		/// </summary>
 		private void LabelClick(int x, int y)
 		{
 			for(int i=0; i<this.LabelCount(); i++) 
 			{
 				Label l = LabelIndex(i);
-				if( l.Bounds.Contains(x,y) ) 
+				if( l.Visible && l.Bounds.Contains(x,y) ) 
 				{
 					if( l.ForeColor != ConfigMain.CategoryColor ) 
 					{

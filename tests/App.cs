@@ -41,7 +41,8 @@ namespace MI.Tests
 
 		/// <summary>
 		/// Writes News\News.idx and News.dat, one entry for each flags string: entry i has the title
-		/// 標題i and the text 內文i; flags "01" give it a 320x200 picture.
+		/// 標題i and the text 內文i, followed by what the string holds after its two flags; flags
+		/// "01" give it a 320x200 picture.
 		/// </summary>
 		public static void News(params string[] flags)
 		{
@@ -52,8 +53,8 @@ namespace MI.Tests
 			{
 				string image = flags[i][1] == '1' ? "p" + i + ".png" : "";
 				if( image != "" ) using( Bitmap b = new Bitmap(320, 200) ) b.Save(Path.Combine(news, image));
-				string text = "內文" + i;
-				idx.Append(flags[i] + ",標題" + i + "," + image + "," + Encoding.UTF8.GetByteCount(dat.ToString()) + "," + text.Length + ";");
+				string text = "內文" + i + flags[i].Substring(2);
+				idx.Append(flags[i].Substring(0, 2) + ",標題" + i + "," + image + "," + Encoding.UTF8.GetByteCount(dat.ToString()) + "," + text.Length + ";");
 				dat.Append(text);
 			}
 			File.WriteAllText(Path.Combine(news, "News.idx"), idx.ToString());

@@ -97,16 +97,57 @@ namespace MI.Tests
 				Assert.Equal(new[] { "標題1 內文1 True True", "標題2 內文2 False" }, seen);
 
 				// a tap lands on the title's label, which hands it on
-				App.Answer(() => Tap(App.Get<Label>(f, "l3")), a => { seen.Add(((fmArticle) a).lbTitle.Text); a.Close(); });
+				App.Answer(() => Tap(App.Get<Label>(f, "l3"), 5, 5), a => { seen.Add(((fmArticle) a).lbTitle.Text); a.Close(); });
 				Assert.Equal("標題3", seen[2]);
-				App.Answer(() => Tap(App.Get<Label>(f, "l0")));
+				App.Answer(() => Tap(App.Get<Label>(f, "l0"), 5, 5));
+
+				// on the last page, the blank below its titles, where a label of a longer page lay
+				VScrollBar pages = App.Get<VScrollBar>(f, "sbBody");
+				pages.Value = pages.Maximum;
+				Label hidden = App.Get<Label>(f, "l4");
+				Assert.False(hidden.Visible);
+				App.Answer(() => Tap(App.Get<Panel>(f, "pnBody"), hidden.Left + 5, hidden.Top + 5));
 			}
 		}
 
-		static void Tap(Label label)
+		static void Tap(Control control, int x, int y)
 		{
 			typeof(Control).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance)
-				.Invoke(label, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0) });
+				.Invoke(control, new object[] { new MouseEventArgs(MouseButtons.Left, 1, x, y, 0) });
+		}
+
+		[Fact]
+		public void AnArticleShowsAllItsTextAndItsPictureUnstretchedAndScrollsWithinIt()
+		{
+			App.Reset();
+			App.News("01", "01" + new string('長', 400));
+			using( Bitmap b = new Bitmap(100, 80) ) b.Save(Path.Combine(App.Dir, "News", "p0.png"));
+			using( fmMain f = App.Start() )
+			{
+				List<object> seen = new List<object>();
+				App.Answer(() => App.Call(f, "Form1_KeyDown", new KeyEventArgs(Keys.Enter)), form =>
+				{
+					fmArticle a = (fmArticle) form;
+					PictureBox picture = App.Get<PictureBox>(a, "pbImage");
+					VScrollBar bar = App.Get<VScrollBar>(a, "sbBody");
+					seen.Add(picture.Size);
+					App.Call(a, "fmArticle_KeyDown", new KeyEventArgs(Keys.Down));
+					seen.Add(a.pnMain.Bottom > 0);
+
+					App.Call(a, "fmArticle_KeyDown", new KeyEventArgs(Keys.Right));
+					seen.Add(picture.Width * 200 == picture.Height * 320);
+					using( Graphics g = a.CreateGraphics() )
+						seen.Add(a.lbText.Height >= g.MeasureString(a.lbText.Text, a.lbText.Font, a.lbText.Width).Height);
+					// a key while the scroll bar has the focus still pages
+					Message down = Message.Create(bar.Handle, 0x100, (IntPtr) Keys.Down, IntPtr.Zero);
+					bar.PreProcessMessage(ref down);
+					seen.Add(a.pnMain.Top < 0);
+					for( int i = 0; i < 6; i++ ) App.Call(a, "fmArticle_KeyDown", new KeyEventArgs(Keys.Down));
+					seen.Add(a.pnMain.Bottom > 0);
+					a.Close();
+				});
+				Assert.Equal(new object[] { new Size(100, 80), true, true, true, true, true }, seen);
+			}
 		}
 
 		[Fact]
@@ -146,6 +187,13 @@ namespace MI.Tests
 			using( fmMain f = App.Start() )
 			{
 				Assert.Equal(at + 1, f.NavDown());
+			}
+
+			// a place beyond the pages that the news now has: the last title of the last page
+			File.WriteAllText(Path.Combine(App.Dir, "News", "Index.ini"), "19;9;");
+			using( fmMain f = App.Start() )
+			{
+				Assert.Equal(List.Length - 1, f.NavDown());
 			}
 		}
 
