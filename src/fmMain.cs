@@ -449,7 +449,7 @@ namespace MI
 			this.ClientSize = new System.Drawing.Size(240, 384);
 			this.Controls.Add(this.pnTitle);
 			this.Controls.Add(this.pnBody);
-			this.KeyDown += new System.Windows.Forms.KeyEventHandler(this.Form1_KeyDown);
+			this.KeyDown += new System.Windows.Forms.KeyEventHandler(this.fmMain_KeyDown);
 			this.GotFocus += new System.EventHandler(this.fmMain_GotFocus);
 			this.Load += new System.EventHandler(this.fmMain_Load);
 			this.KeyUp += new System.Windows.Forms.KeyEventHandler(this.fmMain_KeyUp);
@@ -1086,7 +1086,7 @@ namespace MI
 			}
 		}
 
-		private void Form1_KeyDown(object sender, System.Windows.Forms.KeyEventArgs e)
+		private void fmMain_KeyDown(object sender, System.Windows.Forms.KeyEventArgs e)
 		{
 			if( Doc.IsEmpty ) return;
 

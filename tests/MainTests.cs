@@ -67,7 +67,7 @@ namespace MI.Tests
 				for( int i = 0; i < 19; i++ ) up.Add(f.NavUp());
 				Assert.Equal(new[] { 20, 19, 18, 17, 16, 15, 14, 13, 12, 10, 9, 8, 7, 6, 5, 4, 3, 2, 1 }, up);
 
-				App.Call(f, "Form1_KeyDown", new KeyEventArgs(Keys.Down));
+				App.Call(f, "fmMain_KeyDown", new KeyEventArgs(Keys.Down));
 				System.Windows.Forms.Timer repeat = App.Get<System.Windows.Forms.Timer>(f, "keyRepeat");
 				int ticks = 0;
 				repeat.Tick += delegate { ticks++; };
@@ -85,7 +85,7 @@ namespace MI.Tests
 			using( fmMain f = App.Start() )
 			{
 				List<string> seen = new List<string>();
-				App.Answer(() => App.Call(f, "Form1_KeyDown", new KeyEventArgs(Keys.Enter)), form =>
+				App.Answer(() => App.Call(f, "fmMain_KeyDown", new KeyEventArgs(Keys.Enter)), form =>
 				{
 					fmArticle a = (fmArticle) form;
 					PictureBox picture = App.Get<PictureBox>(a, "pbImage");
@@ -125,7 +125,7 @@ namespace MI.Tests
 			using( fmMain f = App.Start() )
 			{
 				List<object> seen = new List<object>();
-				App.Answer(() => App.Call(f, "Form1_KeyDown", new KeyEventArgs(Keys.Enter)), form =>
+				App.Answer(() => App.Call(f, "fmMain_KeyDown", new KeyEventArgs(Keys.Enter)), form =>
 				{
 					fmArticle a = (fmArticle) form;
 					PictureBox picture = App.Get<PictureBox>(a, "pbImage");
