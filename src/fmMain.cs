@@ -597,20 +597,20 @@ namespace MI
 					this.DlgArticle.pbClose.Width = Convert.ToInt32(v[35]);
 					this.DlgArticle.pbClose.Height = Convert.ToInt32(v[36]);
 
-					string[] dluNP = v[37].Split(',');
-					this.DlgArticle.pnMain.BackColor = Color.FromArgb(Convert.ToInt32(dluNP[0]),
-						Convert.ToInt32(dluNP[1]),
-						Convert.ToInt32(dluNP[2]));
+					string[] articleBack = v[37].Split(',');
+					this.DlgArticle.pnMain.BackColor = Color.FromArgb(Convert.ToInt32(articleBack[0]),
+						Convert.ToInt32(articleBack[1]),
+						Convert.ToInt32(articleBack[2]));
 
-					string[] dluTitle = v[38].Split(',');
-					this.DlgArticle.lbTitle.ForeColor = Color.FromArgb(Convert.ToInt32(dluTitle[0]),
-						Convert.ToInt32(dluTitle[1]),
-						Convert.ToInt32(dluTitle[2]));
+					string[] articleTitle = v[38].Split(',');
+					this.DlgArticle.lbTitle.ForeColor = Color.FromArgb(Convert.ToInt32(articleTitle[0]),
+						Convert.ToInt32(articleTitle[1]),
+						Convert.ToInt32(articleTitle[2]));
 
-					string[] dluText = v[39].Split(',');
-					this.DlgArticle.lbText.ForeColor = Color.FromArgb(Convert.ToInt32(dluText[0]),
-						Convert.ToInt32(dluText[1]),
-						Convert.ToInt32(dluText[2]));
+					string[] articleText = v[39].Split(',');
+					this.DlgArticle.lbText.ForeColor = Color.FromArgb(Convert.ToInt32(articleText[0]),
+						Convert.ToInt32(articleText[1]),
+						Convert.ToInt32(articleText[2]));
 										
 					return true;
 				}
