@@ -1130,7 +1130,7 @@ namespace MI
 		private void fmMain_GotFocus(object sender, System.EventArgs e)
 		{
 			Win32.SetForegroundWindow(Win32.GetFocus());
-			Win32.SHFullScreen(Win32.GetFocus(), 42u);
+			Win32.SHFullScreen(Win32.GetFocus(), 0x2A);
 		}
 
 		private void pnBody_MouseDown(object sender, System.Windows.Forms.MouseEventArgs e)
