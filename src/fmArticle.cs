@@ -180,7 +180,7 @@ namespace MI
 			pbImage.Height = pbImage.Image.Height;
 			
 			// 自動圖片縮放
-			float scale = (float) (Width - sbBody.Width) / (float) pbImage.Width;
+			float scale = (float) (Width - sbBody.Width) / pbImage.Width;
 			if (scale < 1)
 			{
 				pbImage.Width = (int) (pbImage.Width * scale);
@@ -253,7 +253,7 @@ namespace MI
 
 			l.Width = Width - sbBody.Width;
 	
-			float PixPerByte = (float) s.Width / Math.Max( l.Text.Length, 1 );
+			float PixPerByte = s.Width / Math.Max( l.Text.Length, 1 );
 
 			// 計算一行放幾個字
 			float LinePerByte = l.Width / PixPerByte;
