@@ -244,7 +244,7 @@ namespace MI
 
 		/// <summary>
 		/// Width becomes the width beside the scroll bar. With 100 characters measuring 600 px on
-		/// one line and a 224-pixel width, PixPerByte is 6, LinePerByte is about 37, count is about
+		/// one line and a 224-pixel width, PixPerByte is 6, BytePerLine is about 37, count is about
 		/// 3.7, and the height is that many line heights.
 		/// </summary>
 		private void ResizeLabel(Label l)
@@ -256,9 +256,9 @@ namespace MI
 			float PixPerByte = s.Width / Math.Max( l.Text.Length, 1 );
 
 			// 計算一行放幾個字
-			float LinePerByte = l.Width / PixPerByte;
+			float BytePerLine = l.Width / PixPerByte;
 			// 計算共有幾行
-			float count = l.Text.Length / LinePerByte;
+			float count = l.Text.Length / BytePerLine;
 			// 把餘數進位；非餘數進位會會不準確
 			count = count + 1;
 			
